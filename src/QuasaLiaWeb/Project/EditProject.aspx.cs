@@ -277,3 +277,14 @@ public class RewardJOSNEditView
     public String description { get; set; }
     public int quantity { get; set; }
 }
+
+public class FAQJOSNView
+{
+    public String title { get; set; }
+    public String answer { get; set; }
+}
+
+public class ADView
+{
+    public String toolPhotoAddr { get; set; }
+}

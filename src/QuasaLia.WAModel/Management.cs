@@ -1,0 +1,9 @@
+using System;
+
+namespace QuasaLia.WAModel.Management
+{
+    public class PageMaintenance
+    {
+        public String Content { get; set; }
+    }
+}

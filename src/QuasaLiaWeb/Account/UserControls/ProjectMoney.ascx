@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Account_UserControls_ProjectMoney" %>

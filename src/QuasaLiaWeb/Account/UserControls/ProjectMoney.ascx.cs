@@ -1,0 +1,3 @@
+public partial class Account_UserControls_ProjectMoney : System.Web.UI.UserControl
+{
+}
