@@ -11,7 +11,7 @@ trap "kill -- -$!" EXIT
 for i in $(seq 180); do curl -sf -o /dev/null $URL && break; sleep 1; done
 
 passed=0 failed=0
-check() { if grep -q -E "$3" <<< "$2"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL $1: [$2]"; fi; }
+check() { if grep -q -E "$3" <<< "$2"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL $1: ${2:0:300}"; fi; }
 sql() { PGPASSWORD=quasalia psql -h 127.0.0.1 -U quasalia -tAc "$1" | tr '\n' '|'; }
 viewstate() { curl -s $URL?ProjectID=1 | sed -n 's/.*id="__VIEWSTATE" value="\([^"]*\)".*/\1/p'; }
 save() {
