@@ -35,7 +35,7 @@ check "saved rows" "$(sql "select RewardID || Description || Amount || ':' || Qu
     select Addr from ProjectADPhoto where ProjectID = 1; select concat_ws(' ', Description, DetailDesc, VideoCode, ADContent, ADPhoto, BackEmail, CancelEmail) from Project where ProjectID = 1")" '^1改15.50:8\|4新199.00:5\|1Q1A1\|2Q2A2\|p.jpg\|d e v a f b c\|$'
 check "project list" "$(curl -s ${URL%Project/*}Account/Settings.aspx)" '<a href="../Project/EditProject.aspx\?ProjectID=1">星空投影灯</a>'
 
-check "failed save" "$(save '[{"rewardid":999,"amount":1,"description":"x","quantity":1}]' '[]' x)" '^500 $'
+check "failed save" "$(save '[{"rewardid":3,"amount":1,"description":"x","quantity":1}]' '[]' x)" '^500 $'
 check "failed save stores nothing" "$(sql "select RewardID from ProjectReward where ProjectID = 1 order by 1; select QuestionTitle from ProjectFAQ order by 1; select Description from Project where ProjectID = 1")" '^1\|4\|Q1\|Q2\|d\|$'
 
 echo "$passed passed, $failed failed"

@@ -102,6 +102,7 @@ public partial class Project_EditProject : System.Web.UI.Page
                     else
                     {
                         newRow = rewardDAL.GetModel(rew.rewardid);
+                        if (newRow.ProjectID != CurrentProject.ProjectID) throw new HttpException(403, "Forbidden");
                     }
                     newRow.Amount = rew.amount;
                     newRow.Description = rew.description;
