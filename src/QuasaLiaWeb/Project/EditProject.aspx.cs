@@ -65,10 +65,10 @@ public partial class Project_EditProject : System.Web.UI.Page
             SetEmailInfo();
 
             String rewardInfo = Request["RewardInfo"];
-            List<RewardJOSNEditView> rewardEdit = JSON.parse<List<RewardJOSNEditView>>(rewardInfo);
+            List<RewardJSONEditView> rewardEdit = JSON.parse<List<RewardJSONEditView>>(rewardInfo);
 
             String faqInfo = Request["FAQInfo"];
-            List<FAQJOSNView> faqEdit = JSON.parse<List<FAQJOSNView>>(faqInfo);
+            List<FAQJSONView> faqEdit = JSON.parse<List<FAQJSONView>>(faqInfo);
 
             String adInfo = Request["ADInfo"];
             List<ADView> adEdit = JSON.parse<List<ADView>>(adInfo);
@@ -78,7 +78,7 @@ public partial class Project_EditProject : System.Web.UI.Page
                 foreach (DataRow row in RewardInfoDT.Rows)
                 {
                     bool exist = false;
-                    foreach (RewardJOSNEditView rew in rewardEdit)
+                    foreach (RewardJSONEditView rew in rewardEdit)
                     {
                         if (row["RewardID"].ToString() == rew.rewardid.ToString())
                         {
@@ -92,7 +92,7 @@ public partial class Project_EditProject : System.Web.UI.Page
                     }
                 }
 
-                foreach (RewardJOSNEditView rew in rewardEdit)
+                foreach (RewardJSONEditView rew in rewardEdit)
                 {
                     QuasaLia.WAModel.Projects.ProjectReward newRow = null;
                     if (rew.rewardid == 0)
@@ -128,7 +128,7 @@ public partial class Project_EditProject : System.Web.UI.Page
 
                 int count = 1;
 
-                foreach (FAQJOSNView faqrow in faqEdit)
+                foreach (FAQJSONView faqrow in faqEdit)
                 {
                     QuasaLia.WAModel.Projects.ProjectFAQ newfaqrow = new QuasaLia.WAModel.Projects.ProjectFAQ();
                     newfaqrow.Answer = faqrow.answer;
@@ -271,7 +271,7 @@ public partial class Project_EditProject : System.Web.UI.Page
     }
 }
 
-public class RewardJOSNEditView
+public class RewardJSONEditView
 {
     public int rewardid { get; set; }
     public decimal amount { get; set; }
@@ -279,7 +279,7 @@ public class RewardJOSNEditView
     public int quantity { get; set; }
 }
 
-public class FAQJOSNView
+public class FAQJSONView
 {
     public String title { get; set; }
     public String answer { get; set; }
