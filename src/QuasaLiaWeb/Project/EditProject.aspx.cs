@@ -253,9 +253,7 @@ public partial class Project_EditProject : System.Web.UI.Page
     {
         CurrentProject.Description = Request["ProjectDesc"];
         CurrentProject.DetailDesc = Request["ProjectDescDetail"];
-
-        String videoCode = Request["VideoCode"];
-        CurrentProject.VideoCode = videoCode;
+        CurrentProject.VideoCode = Request["VideoCode"];
     }
 
     private void SetADInfo()
